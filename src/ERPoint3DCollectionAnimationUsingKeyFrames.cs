@@ -137,10 +137,9 @@ namespace SeldaNix.ZAM3D.Extensions
                     break;
                 case KeyTimeType.Uniform:
                 case KeyTimeType.Paced:
-                    // Uniform and Paced both give total / count: 3 keyframes over 3000 ms give
-                    // 1000 ms each. Every such keyframe therefore gets the same time, not evenly
-                    // spaced times.
-                    retVal = TimeSpan.FromMilliseconds(timespanTotal.TotalMilliseconds/numKeyFrames);
+                    // Uniform and Paced both spread the keyframes evenly: 3 keyframes over 3000 ms
+                    // land at 1000, 2000 and 3000 ms, by their index in KeyFrames.
+                    retVal = TimeSpan.FromMilliseconds(timespanTotal.TotalMilliseconds*(KeyFrames.IndexOf(keyframe) + 1)/numKeyFrames);
                     break;
             }
             return retVal;

@@ -128,8 +128,8 @@ namespace SeldaNix.ZAM3D.Extensions
 
         /// <summary>
         /// A percent key time scales the total, so 0.25 of 2000 ms gives 500 ms. Uniform and paced
-        /// key times both resolve to total divided by count, so 4 frames over 2000 ms all land at
-        /// 500 ms.
+        /// key times both spread the frames evenly by their index, so 4 frames over 2000 ms land at
+        /// 500, 1000, 1500 and 2000 ms.
         /// </summary>
         private TimeSpan GetKeyFrameTime(ERVector3DCollectionKeyFrame keyframe, TimeSpan timespanTotal, int numKeyFrames)
         {
@@ -146,9 +146,7 @@ namespace SeldaNix.ZAM3D.Extensions
                     break;
                 case KeyTimeType.Uniform:
                 case KeyTimeType.Paced:
-                    // With equal times, frame order decides ties in the searches that use these
-                    // times.
-                    result = TimeSpan.FromMilliseconds(timespanTotal.TotalMilliseconds / (double)numKeyFrames);
+                    result = TimeSpan.FromMilliseconds(timespanTotal.TotalMilliseconds * (KeyFrames.IndexOf(keyframe) + 1) / (double)numKeyFrames);
                     break;
             }
             return result;

@@ -62,8 +62,8 @@ namespace SeldaNix.ZAM3D.Extensions
         /// </value>
         public KeyTime KeyTime
         {
-            // Defaults to Uniform, which an animation turns into total duration divided by the
-            // number of keyframes.
+            // Defaults to Uniform, which an animation turns into evenly spaced times: keyframe i
+            // (from 0) of n lands at total duration * (i + 1) / n.
             get { return (KeyTime) GetValue(KeyTimeProperty); }
             set { SetValue(KeyTimeProperty, value); }
         }
