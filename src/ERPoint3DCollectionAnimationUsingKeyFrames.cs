@@ -234,8 +234,10 @@ namespace SeldaNix.ZAM3D.Extensions
             {
                 currentKeyFrame = nextKeyFrame;
                 baseValue = defaultOriginValue;
-                // At 500 ms with the next keyframe at 2000 ms, normalized progress is 0.25.
-                normalizedTime = currentTime.TotalMilliseconds/(GetKeyFrameTime(nextKeyFrame, actualDuration, count)).TotalMilliseconds;
+                // At 500 ms with the next keyframe at 2000 ms, normalized progress is 0.25. A next
+                // keyframe at zero has completed its segment, so progress is 1.
+                TimeSpan nextKeyTime = GetKeyFrameTime(nextKeyFrame, actualDuration, count);
+                normalizedTime = nextKeyTime == TimeSpan.Zero ? 1.0 : currentTime.TotalMilliseconds/nextKeyTime.TotalMilliseconds;
             }
             else if (nextKeyFrame != null)
             {

@@ -229,14 +229,15 @@ namespace SeldaNix.ZAM3D.Extensions
             Vector3DCollection firstValue;
             double segmentProgress;
             // Before the first frame, interpolation starts from the origin value. If that frame's
-            // time is zero, the progress divides by zero.
+            // time is zero, its segment is complete and the progress is 1.
             if (prevFrame == null) 
             {
                 // current time is before start of first frame interval
                 secondFrame = nextFrame;
                 firstValue = defaultOriginValue;
-                segmentProgress = currentTime.TotalMilliseconds / 
-                    (GetKeyFrameTime(nextFrame, duration, numKeyFrames).TotalMilliseconds);
+                TimeSpan nextKeyTime = GetKeyFrameTime(nextFrame, duration, numKeyFrames);
+                segmentProgress = (nextKeyTime == TimeSpan.Zero) ? 1.0 : currentTime.TotalMilliseconds / 
+                    nextKeyTime.TotalMilliseconds;
             }
             else if (nextFrame != null) 
             {
