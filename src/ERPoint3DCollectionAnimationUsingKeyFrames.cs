@@ -208,6 +208,10 @@ namespace SeldaNix.ZAM3D.Extensions
             TimeSpan currentTime = TimeSpan.FromMilliseconds(actualDuration.TotalMilliseconds*animationClock.CurrentProgress.Value);
 
             int count = KeyFrames.Count;
+            // With no keyframes there is nothing to interpolate, and the destination value is kept.
+            if (count == 0)
+                return defaultDestinationValue;
+
             ERPoint3DCollectionKeyFrame previousKeyFrame = null;
             ERPoint3DCollectionKeyFrame nextKeyFrame = null;
 

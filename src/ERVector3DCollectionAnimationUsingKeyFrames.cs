@@ -197,6 +197,11 @@ namespace SeldaNix.ZAM3D.Extensions
             TimeSpan currentTime = TimeSpan.FromMilliseconds(duration.TotalMilliseconds * animationClock.CurrentProgress.Value);
 
             int numKeyFrames = KeyFrames.Count;
+            // With no key frames there is nothing to interpolate, and the destination value is kept.
+            if (numKeyFrames == 0)
+            {
+                return defaultDestinationValue;
+            }
 
             // Search for the two key frames that the current time is between.
             ERVector3DCollectionKeyFrame prevFrame = null;
