@@ -152,7 +152,7 @@ namespace SeldaNix.ZAM3D.Extensions
         /// <returns></returns>
         private ERPoint3DCollectionKeyFrame GetFinalKeyFrame(TimeSpan timespanTotal)
         {
-            // Returns null if no keyframe has a time above zero.
+            // Returns null only when there are no keyframes.
             ERPoint3DCollectionKeyFrame finalKeyFrame = null;
 
             TimeSpan finalKeyTime = new TimeSpan(0);
@@ -162,7 +162,7 @@ namespace SeldaNix.ZAM3D.Extensions
                 TimeSpan kfTime = GetKeyFrameTime(kf, timespanTotal, KeyFrames.Count);
                 // The comparison is strict, so among keyframes with equal times the earliest in
                 // the list wins.
-                if (kfTime > finalKeyTime)
+                if (finalKeyFrame == null || kfTime > finalKeyTime)
                 {
                     finalKeyTime = kfTime;
                     finalKeyFrame = kf;

@@ -153,8 +153,8 @@ namespace SeldaNix.ZAM3D.Extensions
         }
 
         /// <summary>
-        /// Only a strictly later time replaces the current pick. A frame at zero is never chosen,
-        /// so this returns null when every time is zero.
+        /// Only a strictly later time replaces the current pick, so among frames with equal times
+        /// the earliest in the list wins. This returns null only when there are no frames.
         /// </summary>
         private ERVector3DCollectionKeyFrame GetFinalKeyFrame(TimeSpan timespanTotal)
         {
@@ -167,7 +167,7 @@ namespace SeldaNix.ZAM3D.Extensions
             {
                 currentKeyTime = GetKeyFrameTime(keyFrame, timespanTotal, this.KeyFrames.Count);
 
-                if (currentKeyTime > maxKeyTime)
+                if (finalKeyFrame == null || currentKeyTime > maxKeyTime)
                 {
                     maxKeyTime = currentKeyTime;
                     finalKeyFrame = keyFrame;
