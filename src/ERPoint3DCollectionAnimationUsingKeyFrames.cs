@@ -233,11 +233,12 @@ namespace SeldaNix.ZAM3D.Extensions
             Point3DCollection baseValue;
             double normalizedTime;
 
-            // Before the first keyframe, interpolation starts from the animation's origin value.
+            // Before the first keyframe, interpolation starts from the animation's origin value,
+            // or from zero when additive, as the origin is then added below.
             if (previousKeyFrame == null)
             {
                 currentKeyFrame = nextKeyFrame;
-                baseValue = defaultOriginValue;
+                baseValue = IsAdditive ? new Point3DCollection(new Point3D[defaultOriginValue.Count]) : defaultOriginValue;
                 // At 500 ms with the next keyframe at 2000 ms, normalized progress is 0.25. A next
                 // keyframe at zero has completed its segment, so progress is 1.
                 TimeSpan nextKeyTime = GetKeyFrameTime(nextKeyFrame, actualDuration, count);
@@ -265,9 +266,9 @@ namespace SeldaNix.ZAM3D.Extensions
             // place.
             Point3DCollection currentValue = currentKeyFrame.InterpolateValue(baseValue, normalizedTime);
 
-            // The origin is added only when the base is a keyframe value. When interpolation
-            // already started from the origin, adding it again would count it twice.
-            if (IsAdditive && baseValue != defaultOriginValue)
+            // The origin is added to every value, so an additive animation starts at the origin
+            // and each keyframe's Value is an offset from it.
+            if (IsAdditive)
             {
                 count = Math.Min(currentValue.Count, defaultOriginValue.Count);
                 for (int i = 0; i < count; i++)

@@ -233,13 +233,14 @@ namespace SeldaNix.ZAM3D.Extensions
             ERVector3DCollectionKeyFrame secondFrame;
             Vector3DCollection firstValue;
             double segmentProgress;
-            // Before the first frame, interpolation starts from the origin value. If that frame's
-            // time is zero, its segment is complete and the progress is 1.
+            // Before the first frame, interpolation starts from the origin value, or from zero when
+            // additive, as the origin is then added below. If that frame's time is zero, its
+            // segment is complete and the progress is 1.
             if (prevFrame == null) 
             {
                 // current time is before start of first frame interval
                 secondFrame = nextFrame;
-                firstValue = defaultOriginValue;
+                firstValue = IsAdditive ? new Vector3DCollection(new Vector3D[defaultOriginValue.Count]) : defaultOriginValue;
                 TimeSpan nextKeyTime = GetKeyFrameTime(nextFrame, duration, numKeyFrames);
                 segmentProgress = (nextKeyTime == TimeSpan.Zero) ? 1.0 : currentTime.TotalMilliseconds / 
                     nextKeyTime.TotalMilliseconds;
@@ -262,10 +263,10 @@ namespace SeldaNix.ZAM3D.Extensions
             Vector3DCollection currentValue = (Vector3DCollection)
                             secondFrame.InterpolateValue(firstValue, segmentProgress);
 
-            // The origin is added only when interpolation started from a key frame value.
-            // Otherwise the origin is already the base. Only indices present in both collections
-            // are summed.
-            if (IsAdditive && !ReferenceEquals(firstValue, defaultOriginValue))
+            // The origin is added to every value, so an additive animation starts at the origin
+            // and each key frame's Value is an offset from it. Only indices present in both
+            // collections are summed.
+            if (IsAdditive)
             {
                 int count = Math.Min(currentValue.Count, defaultOriginValue.Count);
                 Vector3D pt;
