@@ -107,10 +107,9 @@ namespace SeldaNix.ZAM3D.Extensions
                 KeyTime kt = keyFrame.KeyTime;
                 if (kt.Type == KeyTimeType.TimeSpan)
                 {
-                    KeyTime key = keyFrame.KeyTime;
-                    if (key.TimeSpan > totalDuration)
+                    if (kt.TimeSpan > totalDuration)
                     {
-                        totalDuration = keyFrame.KeyTime.TimeSpan;
+                        totalDuration = kt.TimeSpan;
                         hasTime = true;
                     }
                 }
@@ -146,7 +145,7 @@ namespace SeldaNix.ZAM3D.Extensions
                     break;
                 case KeyTimeType.Uniform:
                 case KeyTimeType.Paced:
-                    result = TimeSpan.FromMilliseconds(timespanTotal.TotalMilliseconds * (KeyFrames.IndexOf(keyframe) + 1) / (double)numKeyFrames);
+                    result = TimeSpan.FromMilliseconds(timespanTotal.TotalMilliseconds * (KeyFrames.IndexOf(keyframe) + 1) / numKeyFrames);
                     break;
             }
             return result;
@@ -260,8 +259,7 @@ namespace SeldaNix.ZAM3D.Extensions
                 segmentProgress = 1.0;
             }
 
-            Vector3DCollection currentValue = (Vector3DCollection)
-                            secondFrame.InterpolateValue(firstValue, segmentProgress);
+            Vector3DCollection currentValue = secondFrame.InterpolateValue(firstValue, segmentProgress);
 
             // The origin is added to every value, so an additive animation starts at the origin
             // and each key frame's Value is an offset from it. Only indices present in both
