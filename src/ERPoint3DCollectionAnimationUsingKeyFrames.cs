@@ -308,16 +308,16 @@ namespace SeldaNix.ZAM3D.Extensions
             // with AccumulationPoint (1,0,0), X increases by 2.
             if (AccumulationPoint != new Point3D(0, 0, 0) && animationClock.CurrentIteration != null)
             {
-                int i = animationClock.CurrentIteration.Value;
+                int iteration = animationClock.CurrentIteration.Value;
 
-                if (i > 1)
-                    for (int j = 0; j < currentValue.Count; j++)
+                if (iteration > 1)
+                    for (int i = 0; i < currentValue.Count; i++)
                     {
-                        Point3D newValue = currentValue[j];
-                        newValue.X += (i - 1)*AccumulationPoint.X;
-                        newValue.Y += (i - 1)*AccumulationPoint.Y;
-                        newValue.Z += (i - 1)*AccumulationPoint.Z;
-                        currentValue[j] = newValue;
+                        Point3D newValue = currentValue[i];
+                        newValue.X += (iteration - 1)*AccumulationPoint.X;
+                        newValue.Y += (iteration - 1)*AccumulationPoint.Y;
+                        newValue.Z += (iteration - 1)*AccumulationPoint.Z;
+                        currentValue[i] = newValue;
                     }
             }
 
